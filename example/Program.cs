@@ -36,7 +36,7 @@ for (int n = 1; n <= 2; n++)
     NetworkManager.Singleton.ServerTime.Time = 72 * 10 + 44;
     Run(6);
     Status("the tide bell, in the open");
-    Run(8);
+    Run(10);
     Status("the negative tide, in the open");
     player.transform.position = world.Ramp + world.Forward * 11;
     Run(3);
