@@ -4,7 +4,7 @@ using System;using System.Collections.Generic;using System.Linq;using System.Run
 public class Item:ScriptableObject{public int maxValue;}public class EnemyType:ScriptableObject{public string enemyName;}
 public class SpawnableItemWithRarity{public Item spawnableItem;public int rarity;public SpawnableItemWithRarity(Item item,int rarity){spawnableItem=item;this.rarity=rarity;}}
 public class SpawnableEnemyWithRarity{public EnemyType enemyType;public int rarity;public SpawnableEnemyWithRarity(EnemyType type,int rarity){enemyType=type;this.rarity=rarity;}}
-public class SpawnableOutsideObjectWithRarity{}public class RandomWeatherWithVariables{public LevelWeatherType weatherType;}public enum LevelWeatherType{None=-1,Rainy,Foggy}
+public class SpawnableOutsideObjectWithRarity{}public class RandomWeatherWithVariables{public LevelWeatherType weatherType;}public enum LevelWeatherType{None=-1,Foggy}
 public enum CauseOfDeath{Unknown,Gravity,Burning}
 public class SelectableLevel:ScriptableObject{public string PlanetName,sceneName,riskLevel,LevelDescription;public int minScrap,maxScrap,minTotalScrapValue,maxTotalScrapValue,maxEnemyPowerCount,maxOutsideEnemyPowerCount,maxOutsideDiversityPowerCount,maxDaytimeEnemyPowerCount;public float factorySizeMultiplier=1;
 public List<SpawnableItemWithRarity>spawnableScrap;public List<SpawnableEnemyWithRarity>Enemies,OutsideEnemies,DaytimeEnemies=new List<SpawnableEnemyWithRarity>();public AnimationCurve outsideEnemySpawnChanceThroughDay,enemySpawnChanceThroughoutDay;

@@ -23,7 +23,7 @@ if(t>0){s=(float)Math.Sqrt(t+1)*2;return new Quaternion((u.z-f.y)/s,(f.x-r.z)/s,
 if(r.x>u.y&&r.x>f.z){s=(float)Math.Sqrt(1+r.x-u.y-f.z)*2;return new Quaternion(s/4,(u.x+r.y)/s,(f.x+r.z)/s,(u.z-f.y)/s);}
 if(u.y>f.z){s=(float)Math.Sqrt(1+u.y-r.x-f.z)*2;return new Quaternion((u.x+r.y)/s,s/4,(f.y+u.z)/s,(f.x-r.z)/s);}
 s=(float)Math.Sqrt(1+f.z-r.x-u.y)*2;return new Quaternion((f.x+r.z)/s,(f.y+u.z)/s,s/4,(r.y-u.x)/s);}}
-public struct Matrix4x4{public float m00,m01,m02,m03,m10,m11,m12,m13,m20,m21,m22,m23,m30,m31,m32,m33;
+public struct Matrix4x4{public float m00,m01,m02,m03,m10,m11,m12,m13,m20,m21,m22,m23,m33;
 public static Matrix4x4 TRS(Vector3 p,Quaternion q,Vector3 s){float x=q.x,y=q.y,z=q.z,w=q.w;return new Matrix4x4{m00=(1-2*(y*y+z*z))*s.x,m01=2*(x*y-z*w)*s.y,m02=2*(x*z+y*w)*s.z,m03=p.x,m10=2*(x*y+z*w)*s.x,m11=(1-2*(x*x+z*z))*s.y,m12=2*(y*z-x*w)*s.z,m13=p.y,m20=2*(x*z-y*w)*s.x,m21=2*(y*z+x*w)*s.y,m22=(1-2*(x*x+y*y))*s.z,m23=p.z,m33=1};}
 public Vector3 MultiplyPoint3x4(Vector3 v)=>new Vector3(m00*v.x+m01*v.y+m02*v.z+m03,m10*v.x+m11*v.y+m12*v.z+m13,m20*v.x+m21*v.y+m22*v.z+m23);}
 public struct Color{public float r,g,b,a;public Color(float r,float g,float b,float a=1){this.r=r;this.g=g;this.b=b;this.a=a;}
@@ -71,7 +71,7 @@ public class MeshRenderer:Renderer{}public class MeshFilter:Component{public Mes
 public class Collider:Behaviour{public bool isTrigger;public virtual Bounds bounds=>new Bounds(transform.position,Vector3.zero);}
 public class BoxCollider:Collider{public Vector3 center,size=Vector3.one;public override Bounds bounds=>new Bounds(transform.position+Vector3.Scale(center,transform.lossyScale),Vector3.Scale(size,transform.lossyScale));}
 public class Terrain:Behaviour{public bool drawHeightmap=true,drawTreesAndFoliage=true;}
-public enum LightType{Spot,Directional,Point}public enum LightShadows{None,Hard,Soft}
+public enum LightType{Directional,Point}public enum LightShadows{None,Soft}
 public class Light:Behaviour{public LightType type;public Color color;public float range;public LightShadows shadows;}
 public static class LayerMask{static readonly List<string>layers=new List<string>{"Default","Room"};public static int NameToLayer(string layerName)=>layers.IndexOf(layerName);}
 public class Mesh:Object{public Rendering.IndexFormat indexFormat;List<Vector3>vertices=new List<Vector3>();List<Vector2>uv=new List<Vector2>();List<int>triangles=new List<int>();
@@ -81,7 +81,7 @@ public struct CombineInstance{public Mesh mesh;public Matrix4x4 transform;}
 public class Shader:Object{public static Shader Find(string name)=>new Shader{name=name};}
 public class Material:Object{readonly Dictionary<string,object>values;public Material(Shader shader){values=new Dictionary<string,object>{["shader"]=shader};}public Material(Material source){name=source.name;values=new Dictionary<string,object>(source.values);}
 public void SetColor(string n,Color c)=>values[n]=c;public void SetFloat(string n,float f)=>values[n]=f;public void SetTexture(string n,Texture2D t)=>values[n]=t;public void SetTextureOffset(string n,Vector2 o)=>values[n+"_ST"]=o;public void EnableKeyword(string k)=>values[k]=true;}
-public enum TextureFormat{RGBA32}public enum TextureWrapMode{Repeat,Clamp}
+public enum TextureFormat{RGBA32}public enum TextureWrapMode{Repeat}
 public class Texture2D:Object{public TextureWrapMode wrapMode;public int anisoLevel;Color[]pixels;public Texture2D(int width,int height,TextureFormat format,bool mipChain):this(width,height,format,mipChain,false){}
 public Texture2D(int width,int height,TextureFormat format,bool mipChain,bool linear){pixels=new Color[width*height];}public void SetPixels(Color[]colors)=>pixels=colors;public void Apply(bool updateMipmaps,bool makeNoLongerReadable){}}
 public class AudioClip:Object{float[]samples;public static AudioClip Create(string name,int lengthSamples,int channels,int frequency,bool stream)=>new AudioClip{name=name,samples=new float[lengthSamples*channels]};public bool SetData(float[]data,int offset){Array.Copy(data,0,samples,offset,data.Length);return true;}}
@@ -95,7 +95,7 @@ public static Scene CreateScene(string sceneName){var s=new Scene{state=new Scen
 public static Scene GetSceneByName(string name)=>scenes.LastOrDefault(s=>s.name==name);public static void MoveGameObjectToScene(GameObject go,Scene scene)=>go.home=scene;
 public static void UnloadSceneAsync(Scene scene){foreach(var root in scene.GetRootGameObjects())Object.Destroy(root);scene.state.loaded=false;scenes.Remove(scene);}}}
 namespace UnityEngine.AI{
-public struct NavMeshBuildSettings{public int agentTypeID;}public enum NavMeshBuildSourceShape{Mesh,Terrain,Box}
+public struct NavMeshBuildSettings{public int agentTypeID;}public enum NavMeshBuildSourceShape{Box}
 public struct NavMeshBuildSource{public NavMeshBuildSourceShape shape;public Matrix4x4 transform;public Vector3 size;public int area;}
 public class NavMeshData:Object{internal Bounds bounds;internal NavMeshBuildSource[]sources;}public struct NavMeshHit{public Vector3 position;}
 public struct NavMeshDataInstance{internal NavMeshData data;public bool valid=>NavMesh.added.Contains(data);public void Remove()=>NavMesh.added.Remove(data);}
@@ -105,7 +105,7 @@ public static NavMeshDataInstance AddNavMeshData(NavMeshData data){added.Add(dat
 public static bool SamplePosition(Vector3 sourcePosition,out NavMeshHit hit,float maxDistance,int areaMask){hit=new NavMeshHit{position=sourcePosition};return added.Any(d=>d.bounds.Contains(sourcePosition));}}
 public static class NavMeshBuilder{public static NavMeshData BuildNavMeshData(NavMeshBuildSettings settings,List<NavMeshBuildSource>sources,Bounds localBounds,Vector3 position,Quaternion rotation)=>new NavMeshData{bounds=localBounds,sources=sources.ToArray()};}}
 namespace UnityEngine.Rendering{
-public enum IndexFormat{UInt16,UInt32}public enum ShadowCastingMode{Off,On}
+public enum IndexFormat{UInt32}public enum ShadowCastingMode{Off,On}
 public class VolumeParameter<T>{public T value;public bool overrideState;public void Override(T x){overrideState=true;value=x;}}
 public class VolumeComponent:ScriptableObject{}
 public class VolumeProfile:ScriptableObject{public readonly List<VolumeComponent>components=new List<VolumeComponent>();public T Add<T>(bool overrides=false)where T:VolumeComponent,new(){var c=new T();components.Add(c);return c;}}
