@@ -200,9 +200,9 @@ if(halo!=null)halo.localRotation=Facing*Quaternion.AngleAxis((float)(cycleTime*.
 if(water!=null)water.SetTextureOffset("_BaseColorMap",new Vector2((float)(cycleTime*.001f),0));
 if(tideMaterial!=null)tideMaterial.SetColor("_EmissiveColor",(stage==2?new Color(.25f,.9f,1):new Color(.03f,.15f,.17f))*(stage==2?2:.4f));
 // Negative tide: after the warning, unsheltered players outside take damage every second.
-bool inside=stage==2&&tideWarned&&!Sheltered(local)&&Time.time-landedAt>12f;exposure=inside?exposure+Time.deltaTime:0;
+bool exposed=stage==2&&tideWarned&&!Sheltered(local)&&Time.time-landedAt>12f;exposure=exposed?exposure+Time.deltaTime:0;
 damageTimer+=Time.deltaTime;if(damageTimer>=1){damageTimer=0;
- if(inside&&exposure>1&&local.IsOwner)local.DamagePlayer(day>=.65f?25:20,true,true,CauseOfDeath.Burning,0,false,Vector3.zero);
+ if(exposed&&exposure>1&&local.IsOwner)local.DamagePlayer(day>=.65f?25:20,true,true,CauseOfDeath.Burning,0,false,Vector3.zero);
  // Falling far below the basin is fatal.
  if(!local.isInsideFactory&&local.transform.position.y<origin.y-12f&&local.IsOwner)local.DamagePlayer(100,true,true,CauseOfDeath.Gravity);
 }
