@@ -62,7 +62,7 @@ namespace Palinode.Tests
     public class PalinodeTests
     {
         [Fact]
-        public void J1_LoadsAsBepInExPluginAndPatchesTheRound()
+        public void LoadsAsBepInExPluginAndPatchesTheRound()
         {
             Assert.Contains("[Info :Palinode] PALINODE 0.2.0 loaded.", Host.BootLog);
             Assert.Single(Object.FindObjectsOfType<Plugin>());
@@ -71,7 +71,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J2_SetupRegistersPalinodeOnceAsATitanClone()
+        public void SetupRegistersPalinodeOnceAsATitanClone()
         {
             var titan = Host.Ship.levels.Single(l => l.PlanetName == "8 Titan");
             LethalLevelLoader.Plugin.Setup();
@@ -88,7 +88,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J2_SetupWithoutExperimentationLogsAndALaterSetupRegisters()
+        public void SetupWithoutExperimentationLogsAndALaterSetupRegisters()
         {
             Object.Destroy(Plugin.Moon);
             PatchedContent.ExtendedMods.Clear();
@@ -107,7 +107,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J3_ScrapIsWorthMoreOnPalinodeOnlyAndTheMultiplierIsRestored()
+        public void ScrapIsWorthMoreOnPalinodeOnlyAndTheMultiplierIsRestored()
         {
             var round = RoundManager.Instance;
             float value = Plugin.Moon.spawnableScrap.Sum(s => s.spawnableItem.maxValue);
@@ -127,7 +127,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J4_GenerateNewFloorBuildsTheExteriorOnceOverTheHiddenScene()
+        public void GenerateNewFloorBuildsTheExteriorOnceOverTheHiddenScene()
         {
             var world = Host.Round("074 Palinode");
             RoundManager.Instance.GenerateNewFloor();
@@ -142,7 +142,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J4_NothingIsBuiltOnTitanOrWithoutTheFireExit()
+        public void NothingIsBuiltOnTitanOrWithoutTheFireExit()
         {
             Assert.Null(Host.Round("8 Titan"));
             Assert.Empty(Object.FindObjectsOfType<Exterior>());
@@ -159,7 +159,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J5_LandingLaysOutTheDistrictAndMovesDoorsAndNodes()
+        public void LandingLaysOutTheDistrictAndMovesDoorsAndNodes()
         {
             var world = Host.Round("074 Palinode");
             var log = Host.Capture(() => { Host.Land(); Host.Run(2); });
@@ -185,7 +185,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J5_ADoorWithoutATriggerLogsAndDisablesTheExterior()
+        public void ADoorWithoutATriggerLogsAndDisablesTheExterior()
         {
             Exterior world = null;
             var log = Host.Capture(() =>
@@ -198,7 +198,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J6_TheNegativeTideHurtsOnlyInTheOpen()
+        public void TheNegativeTideHurtsOnlyInTheOpen()
         {
             var world = Host.Round("074 Palinode");
             Host.Land();
@@ -243,7 +243,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J7_DistrictLightsAndSkyFollowThePlayerInAndOut()
+        public void DistrictLightsAndSkyFollowThePlayerInAndOut()
         {
             var world = Host.Round("074 Palinode");
             Host.Land();
@@ -260,7 +260,7 @@ namespace Palinode.Tests
         }
 
         [Fact]
-        public void J8_UnloadingTheMoonReleasesEverythingAndTheNextRoundBuildsAfresh()
+        public void UnloadingTheMoonReleasesEverythingAndTheNextRoundBuildsAfresh()
         {
             var world = Host.Round("074 Palinode");
             Host.Land();
